@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace Melvero.Application.Entities
+{
+
+public class Entity : Node
+{
+
+#region Declarations
+
+[HeaderAttribute("Entity references")]
+public Controller controller;
+
+#endregion
+
+}
+
+}
