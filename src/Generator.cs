@@ -118,6 +118,9 @@ namespace Melvero.Application
 		// сбросить генератор
 		public virtual void Reset ()
 		{
+			// очищаем трассу прошлого забега
+			controller.elements.Clear ();
+
 			// меняем состояния каждого совойства
  			foreach (Transform child in transform)
  			{

@@ -1,0 +1,6 @@
+namespace Melvero.Application.Screens
+{
+    public class Menu : Screen
+    {
+    }
+}
