@@ -74,7 +74,13 @@ namespace Melvero.Application
 		// получить количество закрытых предметов за валюту
 		public virtual int GetCurrencyItemsCount (Item.Type type, bool affordable)
 		{
-			return this.GetItems (type, false).FindAll (item => item.price > 0 && (!affordable || item.price <= this.controller.counter.values.currency.current)).Count;
+			return this.GetCurrencyItems (type, affordable).Count;
+		}
+		
+		// получить закрытые предметы за валюту
+		public virtual List<Item> GetCurrencyItems (Item.Type type, bool affordable)
+		{
+			return this.GetItems (type, false).FindAll (item => item.price > 0 && (!affordable || item.price <= this.controller.counter.values.currency.current));
 		}
 		
 		// открыть предмет

@@ -27,9 +27,7 @@ namespace Melvero.Application.Popups
 
         public virtual void Show(Item.Type type, Action callback)
         {
-            Item item = controller.controllers.store.items.FindAll(element =>
-                element.type == type && !element.owned && element.price > 0 && element.price <= controller.counter.values.currency.current
-            ).Random();
+            Item item = controller.controllers.store.GetCurrencyItems(type, true).Random();
 
             controller.controllers.store.Unlock(item);
             controller.controllers.store.SetCurrentIndex(type, item.index);

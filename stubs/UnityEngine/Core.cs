@@ -39,7 +39,14 @@ namespace UnityEngine
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-        public void SetActive(bool value) => active = value;
+        // As in Unity, a body taken out of the scene comes back at rest.
+        public void SetActive(bool value)
+        {
+            Rigidbody body = value ? null : GetComponent<Rigidbody>();
+            if (body != null)
+                body.velocity = Vector3.zero;
+            active = value;
+        }
 
         public T AddComponent<T>() where T : Component, new() => (T)Add(new T());
 
