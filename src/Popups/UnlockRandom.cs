@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Melvero.Entities;
 using Melvero.Application.Misc;
@@ -27,7 +28,12 @@ namespace Melvero.Application.Popups
 
         public virtual void Show(Item.Type type, Action callback)
         {
-            Item item = controller.controllers.store.GetCurrencyItems(type, true).Random();
+            List<Item> items = controller.controllers.store.GetCurrencyItems(type, true);
+            if (items.Count == 0)
+            {
+                return;
+            }
+            Item item = items.Random();
 
             controller.controllers.store.Unlock(item);
             controller.controllers.store.SetCurrentIndex(type, item.index);
