@@ -25,8 +25,6 @@ namespace DG.Tweening
 
         public bool IsActive() => !killed;
 
-        public bool IsPlaying() => !killed && !paused;
-
         public void Pause() => paused = true;
 
         public void Play() => paused = false;
@@ -164,10 +162,6 @@ namespace DG.Tweening
             duration += tween.duration * System.Math.Max(1, tween.loops);
             return this;
         }
-
-        public Sequence AppendCallback(Action callback) => Append(Tweener.Callback(callback));
-
-        public Sequence AppendInterval(float interval) => Append(new Tweener(interval, null));
 
         internal override bool Advance(ref float dt)
         {

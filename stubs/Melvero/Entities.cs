@@ -16,8 +16,6 @@ namespace Melvero.Entities
 
         public void SetInteractions(bool state) => interactions = state;
 
-        public bool GetInteractions() => interactions;
-
         void IPointerClickHandler.OnPointerClick(PointerEventData eventData)
         {
             if (!interactions || !states.create)
@@ -40,7 +38,5 @@ namespace Melvero.Entities
         public string text;
 
         public void SetData(params object[] values) => text = string.Format(format, values);
-
-        public string GetData() => text;
     }
 }

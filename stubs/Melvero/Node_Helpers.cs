@@ -24,8 +24,6 @@ namespace Melvero
         public static float GetPositionX(this Node node) => node.transform.localPosition.x;
 
         public static float GetPositionY(this Node node) => node.transform.localPosition.y;
-
-        public static float GetPositionZ(this Node node) => node.transform.localPosition.z;
     }
 
     public static class Node_Scale
@@ -44,10 +42,6 @@ namespace Melvero
         }
 
         public static float GetScaleX(this Node node) => node.transform.localScale.x;
-
-        public static float GetScaleY(this Node node) => node.transform.localScale.y;
-
-        public static float GetScaleZ(this Node node) => node.transform.localScale.z;
     }
 
     public static class Node_Rotation

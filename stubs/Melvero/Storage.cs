@@ -14,10 +14,6 @@ namespace Melvero
 
         public static void SetBool(string key, bool value) => PlayerPrefs.SetInt(key, value ? 1 : 0);
 
-        public static string GetString(string key) => PlayerPrefs.GetString(key, "");
-
-        public static void SetString(string key, string value) => PlayerPrefs.SetString(key, value);
-
         public static void Save() => PlayerPrefs.Save();
     }
 

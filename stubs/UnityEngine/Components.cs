@@ -66,8 +66,6 @@ namespace UnityEngine
         }
 
         public void SetFloat(string name, float value) => floats[name] = value;
-
-        public float GetFloat(string name) => floats.TryGetValue(name, out float value) ? value : 0f;
     }
 
     public class Renderer : Component
@@ -77,7 +75,6 @@ namespace UnityEngine
         public bool enabled = true;
 
         public Material material { get => materialValue ??= new Material(); set => materialValue = value; }
-        public Material sharedMaterial { get => material; set => material = value; }
     }
 
     public class MeshRenderer : Renderer
@@ -93,8 +90,6 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public bool emitting = true;
-
         // No trail points are kept: nothing is drawn.
         public void Clear() {}
     }

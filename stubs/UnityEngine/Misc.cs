@@ -7,63 +7,28 @@ using System.Text.Json;
 namespace UnityEngine
 {
     // Kept in memory; read on first use from, and written by Save() to, the file named by PLAYERPREFS_FILE when it is set.
+    // The game keeps only whole numbers.
     public static class PlayerPrefs
     {
-        class Data
-        {
-            public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
-            public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
-        }
-
-        static Data data;
+        static Dictionary<string, int> data;
 
         static string file => System.Environment.GetEnvironmentVariable("PLAYERPREFS_FILE");
 
-        static Data Values
+        static Dictionary<string, int> Values
         {
             get
             {
                 if (data == null)
-                    data = file != null && File.Exists(file) ? JsonSerializer.Deserialize<Data>(File.ReadAllText(file)) : new Data();
+                    data = file != null && File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(file)) : new Dictionary<string, int>();
                 return data;
             }
         }
 
-        public static int GetInt(string key, int defaultValue = 0) => Values.ints.TryGetValue(key, out int value) ? value : defaultValue;
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out int value) ? value : defaultValue;
 
-        public static float GetFloat(string key, float defaultValue = 0f) => Values.floats.TryGetValue(key, out float value) ? value : defaultValue;
+        public static void SetInt(string key, int value) => Values[key] = value;
 
-        public static string GetString(string key, string defaultValue = "") => Values.strings.TryGetValue(key, out string value) ? value : defaultValue;
-
-        public static void SetInt(string key, int value)
-        {
-            DeleteKey(key);
-            Values.ints[key] = value;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            DeleteKey(key);
-            Values.floats[key] = value;
-        }
-
-        public static void SetString(string key, string value)
-        {
-            DeleteKey(key);
-            Values.strings[key] = value;
-        }
-
-        public static bool HasKey(string key) => Values.ints.ContainsKey(key) || Values.floats.ContainsKey(key) || Values.strings.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            Values.ints.Remove(key);
-            Values.floats.Remove(key);
-            Values.strings.Remove(key);
-        }
-
-        public static void DeleteAll() => data = new Data();
+        public static void DeleteAll() => data = new Dictionary<string, int>();
 
         public static void Save()
         {
@@ -75,8 +40,6 @@ namespace UnityEngine
     public static class Application
     {
         public static readonly List<string> openedURLs = new List<string>();
-
-        public static string persistentDataPath => Path.GetTempPath();
 
         public static void OpenURL(string url) => openedURLs.Add(url);
     }
