@@ -42,8 +42,6 @@ namespace Melvero.Audio
 
     public static class Music
     {
-        public static void Play(AudioSource source) => Sound.Play(source);
-
         // Music fades while it plays: a silent source starts first.
         public static void Fade(AudioSource source, double duration, double from, double to, Action<AudioSource> callback)
         {
