@@ -14,6 +14,7 @@ using Melvero.Application.Misc.Buttons;
 public static class Scene
 {
     static Controller controller;
+    static Node canvas;
 
     // a game object with one component (an entity gets the controller), under a parent, shown or not
     static T Add<T>(string name, Component parent, bool active = true, string tag = null) where T : Component, new()
@@ -231,7 +232,7 @@ public static class Scene
 
     static void BuildScreens()
     {
-        Node canvas = Add<Node>("Canvas", null);
+        canvas = Add<Node>("Canvas", null);
 
         Menu menu = controller.screens.menu = Add<Menu>("Menu", canvas, false);
         Prepare prepare = controller.screens.prepare = Add<Prepare>("Prepare", canvas, false);
@@ -319,8 +320,6 @@ public static class Scene
 
     static void BuildPopups()
     {
-        Node canvas = GameObject.Find("Canvas").GetComponent<Node>();
-
         Process process = controller.popups.process = Add<Process>("Process", canvas, false);
         process.text = "I'm playing this ball game!";
 

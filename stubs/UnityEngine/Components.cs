@@ -3,28 +3,19 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    // Nothing is drawn: a texture keeps no pixels.
     public class Texture : Object
     {
-        protected Texture(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-
-        public int width { get; }
-        public int height { get; }
     }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) : base(width, height) {}
+        public Texture2D(int width, int height) {}
     }
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) : base(width, height) => this.depth = depth;
-
-        public int depth { get; }
+        public RenderTexture(int width, int height, int depth) {}
     }
 
     public class Sprite : Object
@@ -100,16 +91,14 @@ namespace UnityEngine
         public Color backgroundColor = Color.black;
         public RenderTexture targetTexture;
 
-        public int renders { get; private set; }
-
-        public void Render() => renders++;
+        // No renderer: nothing is drawn.
+        public void Render() {}
     }
 
     public class AudioSource : Behaviour
     {
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop;
 
         public bool isPlaying { get; private set; }
 

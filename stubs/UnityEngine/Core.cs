@@ -67,8 +67,6 @@ namespace UnityEngine
         }
 
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-
-        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
     }
 
     public class Component : Object
@@ -81,15 +79,6 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-
-        // Depth first from this object; inactive children count too.
-        public T GetComponentInChildren<T>()
-        {
-            T found = GetComponent<T>();
-            for (int i = 0; found == null && i < transform.childCount; i++)
-                found = transform.GetChild(i).GetComponentInChildren<T>();
-            return found;
-        }
     }
 
     public class Behaviour : Component
@@ -145,8 +134,6 @@ namespace UnityEngine
         }
 
         public Transform GetChild(int index) => children[index];
-
-        public Transform Find(string name) => children.FirstOrDefault(c => c.name == name);
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {

@@ -61,12 +61,6 @@ namespace UnityEngine
         public static Color white => new Color(1f, 1f, 1f, 1f);
         public static Color black => new Color(0f, 0f, 0f, 1f);
 
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            t = System.Math.Clamp(t, 0f, 1f);
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
-
         public static Color HSVToRGB(float H, float S, float V)
         {
             float h = (H - (float)System.Math.Floor(H)) * 6f;
@@ -97,7 +91,6 @@ namespace UnityEngine
             extents = size / 2f;
         }
 
-        public Vector3 size => extents * 2f;
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
 
