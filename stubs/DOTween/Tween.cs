@@ -17,7 +17,6 @@ namespace DG.Tweening
         public float amplitude;
         public float period;
         public Action onComplete;
-        public Action onUpdate;
 
         internal bool killed;
         internal bool paused;
@@ -139,7 +138,6 @@ namespace DG.Tweening
             if (end)
                 elapsed = duration;
             apply?.Invoke(duration > 0f ? Evaluate(elapsed / duration) : 1f);
-            onUpdate?.Invoke();
             return end;
         }
 
@@ -172,7 +170,6 @@ namespace DG.Tweening
                 index++;
             }
             elapsed = duration;
-            onUpdate?.Invoke();
             return true;
         }
 
