@@ -1,7 +1,6 @@
 // Replacement for DOTween (not available here): the playing tweens, advanced once a frame by a hidden behaviour as DOTween does in Unity.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -28,7 +27,7 @@ namespace DG.Tweening
         static T Play<T>(T tween) where T : Tween
         {
             // A new scene (Engine.Reset) drops the runner: start over with a new one.
-            if (runner == null || !Engine.objects.Contains(runner))
+            if (runner == null || runner.removed)
             {
                 KillAll();
                 runner = new GameObject("[DOTween]");

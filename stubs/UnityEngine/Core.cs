@@ -25,6 +25,9 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         bool active = true;
 
+        // Set when Engine.Reset takes the object out of the scene.
+        internal bool removed;
+
         public string tag = "Untagged";
 
         public GameObject(string name)

@@ -51,6 +51,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            foreach (GameObject gameObject in scene)
+                gameObject.removed = true;
             scene.Clear();
             behaviours.Clear();
             Physics.contacts.Clear();
