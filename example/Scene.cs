@@ -171,7 +171,10 @@ public static class Scene
         Melvero.Application.Generators.Plate plates = Add<Melvero.Application.Generators.Plate>("Plates", controller.generator);
         plates.controller = controller;
         plates.active = true;
-        plates.settings.plate = new Melvero.Application.Generators.Plate.PlateSettings { active = true, minSize = 1, maxSize = 4, size = new Vector3(6, 0.1f, 1), space = new Vector3(10, 5, 5) };
+        // a group's pieces step size.y × 10 down under the first piece's flat collider: at 0.1 a step the coins on the later
+        // pieces stay within reach of the rolling ball. space.z stays 5, though the colliders of long groups then reach over
+        // the next group's start: wider, the short early groups leave gaps that a springboard flight comes down into
+        plates.settings.plate = new Melvero.Application.Generators.Plate.PlateSettings { active = true, minSize = 1, maxSize = 4, size = new Vector3(6, 0.01f, 1), space = new Vector3(10, 5, 5) };
         plates.settings.decoration = new Melvero.Application.Generators.Plate.DecorationSettings { active = true, minCount = 1, maxCount = 3, space1 = 30, space2 = 15 };
     }
 

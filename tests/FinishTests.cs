@@ -162,8 +162,8 @@ public class FinishTests
 
     [Theory]
     [InlineData(1, "instagram")]
-    [InlineData(2, "twitter")]
-    [InlineData(3, "facebook")]
+    [InlineData(4, "twitter")]
+    [InlineData(2, "facebook")]
     public void SocialButtonOpensItsPageAndRewardsTheFirstVisitOnly(int seed, string name)
     {
         Controller c = Play.Finish(seed);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Melvero;
@@ -94,12 +95,20 @@ public class RunTests
     }
 
     [Fact]
-    public void CoinIsPickedUpForCurrencyAndTheCoinMission()
+    public void CoinOnALaterPieceIsPickedUpByTheBallRollingAlongItsGroup()
     {
-        Controller c = Play.Game();
-        Node coin = c.elements.coin.Create();
-        coin.transform.position = c.character.transform.position;
+        Controller c = Play.Start();
+        c.character.content.transform.localPosition = new Vector3(0, 0, 2000);
         Play.Frames(1);
+        // a coin alone on a piece after the first: the ball rolls on the first piece's collider, above the pieces stepping down
+        List<Coin> coins = Play.Active<Coin>(c.elements.coin);
+        Coin coin = coins.Where(n => n.transform.position.z > 2100).OrderBy(n => n.transform.position.z)
+            .First(n => !n.transform.parent.GetComponent<Plate>().collider1.enabled && coins.Count(o => o.transform.parent == n.transform.parent) == 1);
+        int index = coin.transform.parent.GetComponent<Plate>().GetIndex();
+        Plate first = Play.Active<Plate>(c.elements.plate).First(p => p.GetIndex() == index && p.collider1.enabled);
+        Play.Game(c);
+        c.character.transform.position = first.transform.position + new Vector3(0, 1, 1);
+        Play.Until(() => !coin.states.create || c.character.transform.position.z > coin.transform.position.z + 2, 3);
         Assert.False(coin.states.create);
         Assert.Equal(1, c.counter.values.currency.current);
         Assert.Equal(1, Storage.GetInt("counter.currency"));
