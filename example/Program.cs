@@ -12,6 +12,7 @@ using System.Text;
 using UnityEngine;
 using Melvero.Entities;
 using Melvero.Application;
+using Melvero.Application.Entities;
 
 public static class Program
 {
@@ -76,10 +77,31 @@ public static class Program
         text.Append("  screens: " + string.Join(", ", Shown<Melvero.Application.Screens.Screen>().Select(s => s.name)) + "\n");
         text.Append("  buttons: " + string.Join(", ", Shown<Button>().Select(b => b.name)) + "\n");
         text.Append("  texts: " + string.Join(", ", Shown<Text>().Select(t => t.name + " \"" + t.text + "\"")));
+        text.Append("\n  marks: " + string.Join(", ", new[] { controller.controllers.notifications.score, controller.controllers.notifications.mission,
+            controller.screens.game.perfect }.Where(n => n.gameObject.activeInHierarchy).Select(n => n.name)));
+        text.AppendFormat("\n  textures: ball {0}, plates {1}", TextureName(controller.character), string.Join(", ",
+            controller.elements.plate.GetElements().Where(n => n.states.create).Select(TextureName).Distinct()));
+        if (controller.character.states.create)
+            text.Append("\n  plates ahead: " + Plates(controller, ball));
         foreach (string url in UnityEngine.Application.openedURLs)
             text.Append("\n  opened " + url);
         UnityEngine.Application.openedURLs.Clear();
         return text.ToString();
+    }
+
+    static string TextureName(Component node)
+    {
+        return node.GetComponent<Renderer>().material.mainTexture?.name ?? "none";
+    }
+
+    // the first two plate groups whose collider reaches past the ball: where it can come down next, and the coins on each
+    static string Plates(Controller controller, Vector3 ball)
+    {
+        var coins = controller.elements.coin.GetElements().Where(n => n.states.create).Select(n => n.transform.parent.GetComponent<Plate>());
+        return string.Join(", ", controller.elements.plate.GetElements().Cast<Plate>()
+            .Where(p => p.states.create && p.collider1.enabled && p.collider1.bounds.max.z > ball.z).OrderBy(p => p.transform.position.z).Take(2)
+            .Select(p => string.Format("({0:0.0}, {1:0.0}, {2:0.0}) coins {3}", p.transform.position.x, p.transform.position.y,
+                p.transform.position.z, coins.Count(plate => plate != null && plate.GetIndex() == p.GetIndex()))));
     }
 
     static System.Collections.Generic.IEnumerable<T> Shown<T>() where T : Component

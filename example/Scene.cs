@@ -303,7 +303,9 @@ public static class Scene
         Present present = Button<Present>("present", finish, null);
         present.controller = controller;
         present.text1 = Text("present.timer", present, "{0}:{1}");
-        present.text2 = Text("present.open", present, "open!");
+        // a label: its words are its own text, which the scene sets and nothing changes
+        present.text2 = Text("present.open", present);
+        present.text2.text = "open!";
         finish.buttons.present = present;
         finish.texts.score = Text("finish.score", finish);
         finish.score = Visual("Best score", finish);
