@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 using Melvero.Platform;
 using Melvero.Entities;
 
@@ -49,24 +48,9 @@ namespace Melvero.Application.Screens
                 }
                 else
                 {
-                    buttons.video.Sequence(
-                        Tweener_Move.MoveBy(buttons.video, 0.1f, 10, 0).SetEase(DG.Tweening.Ease.InSine),
-                        Tweener_Move.MoveBy(buttons.video, 0.1f, -20, 0).SetEase(DG.Tweening.Ease.InSine),
-                        Tweener_Move.MoveBy(buttons.video, 0.1f, 20, 0).SetEase(DG.Tweening.Ease.InSine),
-                        Tweener_Move.MoveBy(buttons.video, 0.1f, -10, 0).SetEase(DG.Tweening.Ease.InSine)
-                    );
+                    Shake(buttons.video);
                 }
-            }, process =>
-            {
-                if (process)
-                {
-                    controller.popups.process.Show();
-                }
-                else
-                {
-                    controller.popups.process.Hide();
-                }
-            });
+            }, OnProcess);
         }
         public virtual void OnBack()
         {

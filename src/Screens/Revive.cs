@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 using Melvero.Platform;
 using Melvero.Entities;
 
@@ -46,24 +45,9 @@ namespace Melvero.Application.Screens
                 }
                 else
                 {
-                    buttons.revive.Sequence(
-                        Tweener_Move.MoveBy(buttons.revive, 0.1f, 10, 0).SetEase(DG.Tweening.Ease.InSine),
-                        Tweener_Move.MoveBy(buttons.revive, 0.1f, -20, 0).SetEase(DG.Tweening.Ease.InSine),
-                        Tweener_Move.MoveBy(buttons.revive, 0.1f, 20, 0).SetEase(DG.Tweening.Ease.InSine),
-                        Tweener_Move.MoveBy(buttons.revive, 0.1f, -10, 0).SetEase(DG.Tweening.Ease.InSine)
-                    );
+                    Shake(buttons.revive);
                 }
-            }, process =>
-            {
-                if (process)
-                {
-                    controller.popups.process.Show();
-                }
-                else
-                {
-                    controller.popups.process.Hide();
-                }
-            });
+            }, OnProcess);
         }
         public virtual void OnSkip()
         {

@@ -87,12 +87,7 @@ namespace Melvero.Application.Screens
             }
             else
             {
-                buttons.spin.Sequence(
-                    Tweener_Move.MoveBy(buttons.spin, 0.1f, 10, 0).SetEase(DG.Tweening.Ease.InSine),
-                    Tweener_Move.MoveBy(buttons.spin, 0.1f, -20, 0).SetEase(DG.Tweening.Ease.InSine),
-                    Tweener_Move.MoveBy(buttons.spin, 0.1f, 20, 0).SetEase(DG.Tweening.Ease.InSine),
-                    Tweener_Move.MoveBy(buttons.spin, 0.1f, -10, 0).SetEase(DG.Tweening.Ease.InSine)
-                );
+                Shake(buttons.spin);
             }
         }
         public virtual void OnBack()
