@@ -97,7 +97,8 @@ public static class Program
     // the first two plate groups whose collider reaches past the ball: where it can come down next, and the coins on each
     static string Plates(Controller controller, Vector3 ball)
     {
-        var coins = controller.elements.coin.GetElements().Where(n => n.states.create).Select(n => n.transform.parent.GetComponent<Plate>());
+        var coins = controller.elements.coin.GetElements().Where(n => n.states.create)
+            .Select(n => n.transform.parent.GetComponent<Plate>()).ToList();
         return string.Join(", ", controller.elements.plate.GetElements().Cast<Plate>()
             .Where(p => p.states.create && p.collider1.enabled && p.collider1.bounds.max.z > ball.z).OrderBy(p => p.transform.position.z).Take(2)
             .Select(p => string.Format("({0:0.0}, {1:0.0}, {2:0.0}) coins {3}", p.transform.position.x, p.transform.position.y,
