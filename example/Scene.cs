@@ -273,7 +273,7 @@ public static class Scene
         wheel.texts.prize = Text("prize", wheel, "+{0}");
 
         Capture capture = controller.screens.capture = Add<Capture>("Capture", canvas, false);
-        capture.element = Visual("Screenshot", canvas);
+        capture.element = Visual("Screenshot", capture);
         capture.duration = 1;
 
         Promotion promotion = controller.screens.promotion = Add<Promotion>("Promotion", canvas, false);

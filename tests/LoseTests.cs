@@ -71,6 +71,8 @@ public class LoseTests
         Play.SteerOff();
         Play.Until(c, Controller.State.PROMOTION, 6);
         Play.Click("promotion.open");
+        // a second tap opens and rewards nothing more
+        Play.Click("promotion.open");
         Assert.Equal(new[] { c.screens.promotion.url }, UnityEngine.Application.openedURLs);
         Assert.Equal(100, Currency(c));
         Assert.Equal("+100", Play.Text("reward.amount"));
@@ -79,6 +81,18 @@ public class LoseTests
         Play.Click("promotion.close");
         Assert.Equal(Controller.State.MENU, c.state);
         Assert.True(Play.Shows("Menu"));
+    }
+
+    [Fact]
+    public void CaptureShowsTheScreenshotOnlyOnItsOwnScreen()
+    {
+        Controller c = Play.Start();
+        c.screens.finish.counterShareButtonElapsed = 3;
+        Play.Game(c);
+        Play.SteerOff();
+        Play.Until(() => Play.Shows("Screenshot"), 6);
+        Play.Until(c, Controller.State.FINISH, 3);
+        Assert.False(Play.Shows("Screenshot"));
     }
 
     [Fact]

@@ -49,6 +49,7 @@ namespace Melvero.Application.Screens
         }
         public virtual void OnOpen()
         {
+            buttons.open.SetInteractions(false);
             UnityEngine.Application.OpenURL(url);
             controller.popups.currency.promotion.Show(amount);
         }
