@@ -9,7 +9,7 @@ using Xunit;
 
 public class FinishTests
 {
-    const int UnlockSeed = 2;
+    const int UnlockSeed = 3;
 
     static int Currency(Controller c) => c.counter.values.currency.current;
 
@@ -161,9 +161,9 @@ public class FinishTests
     }
 
     [Theory]
-    [InlineData(1, "instagram")]
+    [InlineData(3, "instagram")]
     [InlineData(4, "twitter")]
-    [InlineData(2, "facebook")]
+    [InlineData(6, "facebook")]
     public void SocialButtonOpensItsPageAndRewardsTheFirstVisitOnly(int seed, string name)
     {
         Controller c = Play.Finish(seed);

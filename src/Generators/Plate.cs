@@ -34,7 +34,7 @@ namespace Melvero.Application.Generators
             {
                 for (int j = 0; j < 2; j++)
                 {
-                    for (int k = 0; k < Math.Random(settings.decoration.minCount, settings.decoration.maxCount); k++)
+                    for (int k = 0, decorationsCount = Math.Random(settings.decoration.minCount, settings.decoration.maxCount); k < decorationsCount; k++)
                     {
                         Node node = null;
 
@@ -322,7 +322,7 @@ namespace Melvero.Application.Generators
                             {
                                 for (int j1 = 0; j1 < 2; j1++)
                                 {
-                                    for (int k = 0; k < Math.Random(settings.decoration.minCount, settings.decoration.maxCount); k++)
+                                    for (int k = 0, decorationsCount = Math.Random(settings.decoration.minCount, settings.decoration.maxCount); k < decorationsCount; k++)
                                     {
                                         Node node = null;
 

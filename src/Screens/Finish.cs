@@ -125,6 +125,7 @@ namespace Melvero.Application.Screens
             buttons.rate.Destroy(true);
             buttons.video.Destroy(true);
             buttons.share.Destroy(true);
+            buttons.share1.Destroy(true);
             buttons.present.Destroy(true);
             buttons.unlock1.Destroy(true);
             buttons.wheel.Destroy(true);
@@ -805,11 +806,11 @@ namespace Melvero.Application.Screens
                 }
                 else
                 {
-                    buttons.share.Sequence(
-                        Tweener_Move.MoveBy(buttons.share, 0.1f, 10, 0).SetEase(DG.Tweening.Ease.InSine),
-                        Tweener_Move.MoveBy(buttons.share, 0.1f, -20, 0).SetEase(DG.Tweening.Ease.InSine),
-                        Tweener_Move.MoveBy(buttons.share, 0.1f, 20, 0).SetEase(DG.Tweening.Ease.InSine),
-                        Tweener_Move.MoveBy(buttons.share, 0.1f, -10, 0).SetEase(DG.Tweening.Ease.InSine)
+                    buttons.share1.Sequence(
+                        Tweener_Move.MoveBy(buttons.share1, 0.1f, 10, 0).SetEase(DG.Tweening.Ease.InSine),
+                        Tweener_Move.MoveBy(buttons.share1, 0.1f, -20, 0).SetEase(DG.Tweening.Ease.InSine),
+                        Tweener_Move.MoveBy(buttons.share1, 0.1f, 20, 0).SetEase(DG.Tweening.Ease.InSine),
+                        Tweener_Move.MoveBy(buttons.share1, 0.1f, -10, 0).SetEase(DG.Tweening.Ease.InSine)
                     );
                 }
             });
