@@ -28,7 +28,7 @@ namespace Melvero.Application
 		
 		// текущее и предыдущее состояния контроллера
 		[HideInInspector] public State state;
-		[HideInInspector] public State p;
+		[HideInInspector] public State previous;
 		
 		// состояние паузы
 		protected bool pause;
@@ -127,7 +127,7 @@ namespace Melvero.Application
 		public virtual void ChangeState (State state)
 		{
 			// запоминаем предыдущее состояние
-			this.p = this.state;
+			this.previous = this.state;
 			this.state = state;
 			
 			// сообщаем окружению о новом состоянии

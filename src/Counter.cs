@@ -127,7 +127,7 @@ namespace Melvero.Application
 		public virtual void OnGame ()
 		{
 			// начинаем новую игру, если не возрождение
-			if (this.controller.p != Controller.State.REVIVE)
+			if (this.controller.previous != Controller.State.REVIVE)
 			{
 				// сбрасываем очки и возрождения
 				this.values.score.current = 0;

@@ -76,7 +76,7 @@ namespace Melvero.Application
 			controller.cameras.main.SetPosition (0.0f, 9.0f, -2.0f);
 			
 			// меняем состояние контроллера
-			switch (controller.p)
+			switch (controller.previous)
 			{
 				case Controller.State.NONE:
 				case Controller.State.GAME:
@@ -135,7 +135,7 @@ namespace Melvero.Application
 				this.controller.environment.background.Sequence (Tweener_Color.Fade (this.controller.environment.background, 0.5, 0.0));
 		
 				// меняем состояние контроллера
-				switch (controller.p)
+				switch (controller.previous)
 				{
 					case Controller.State.PREPARE:
 					{
@@ -183,7 +183,7 @@ namespace Melvero.Application
 			controller.counter.OnFinish ();
 			
 			// меняем состояние контроллера
-			switch (controller.p)
+			switch (controller.previous)
 			{
 				default:
 				{

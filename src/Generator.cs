@@ -37,7 +37,7 @@ namespace Melvero.Application
 		public virtual void OnMenu ()
 		{
 			// меняем состояние контроллера
-			switch (controller.p)
+			switch (controller.previous)
 			{
 				case Controller.State.NONE:
 				case Controller.State.GAME:
@@ -61,7 +61,7 @@ namespace Melvero.Application
 		public virtual void OnGame ()
 		{
 			// меняем состояние контроллера
-			switch (controller.p)
+			switch (controller.previous)
 			{
 				case Controller.State.FINISH:
 				case Controller.State.REVIVE:

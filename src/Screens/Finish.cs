@@ -92,7 +92,7 @@ namespace Melvero.Application.Screens
                 ));
             }
 
-            switch (controller.p)
+            switch (controller.previous)
 			{
                 case Controller.State.LOSE:
                 case Controller.State.GAME:
@@ -135,7 +135,7 @@ namespace Melvero.Application.Screens
         {
             controller.environment.background.Sequence(Tweener_Color.Fade(controller.environment.background, 0.25f, 0.8f));
 
-            switch (controller.p)
+            switch (controller.previous)
 			{
                 case Controller.State.LOSE:
                 case Controller.State.GAME:
@@ -180,7 +180,7 @@ namespace Melvero.Application.Screens
                     Tweener_Move.Move(missions, 0.6f, 0, -60, 0).SetEase(DG.Tweening.Ease.OutElastic, 0f, 0.6f)
                 )
             );
-            if (controller.p != Controller.State.REVIVE)
+            if (controller.previous != Controller.State.REVIVE)
             {
                 texts.score.Create(true);
                 texts.score.SetData(controller.counter.values.score.current);
@@ -200,7 +200,7 @@ namespace Melvero.Application.Screens
                 Node_Color.SetFade(texts.score, 1);
                 Node_Position.SetPosition(texts.score, 0, -500);
             }
-            if (controller.p != Controller.State.REVIVE)
+            if (controller.previous != Controller.State.REVIVE)
             {
                 score.Create(true);
                 Node_Color.SetFade(score, 0f);

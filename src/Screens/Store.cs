@@ -20,7 +20,7 @@ namespace Melvero.Application.Screens
 
         public override void OnShow()
         {
-            state = controller.p;
+            state = controller.previous;
 
             base.OnShow();
 
