@@ -19,7 +19,7 @@ namespace Melvero.Application
 		public int revives;
 		
 		// оставшиеся возрождения
-		[HideInInspector] public int reset;
+		[HideInInspector] public int revivesLeft;
 		
 		// время начала полета
 		protected float time;
@@ -131,7 +131,7 @@ namespace Melvero.Application
 			{
 				// сбрасываем очки и возрождения
 				this.values.score.current = 0;
-				this.reset = this.revives;
+				this.revivesLeft = this.revives;
 				this.best = false;
 				
 				// сбрасываем серию
@@ -148,7 +148,7 @@ namespace Melvero.Application
 		public virtual void OnRevive ()
 		{
 			// используем возрождение
-			this.reset--;
+			this.revivesLeft--;
 		}
 		
 		// действия при переходе в магазин

@@ -393,7 +393,7 @@ namespace Melvero.Application
 							if (Internet.Status () != Melvero.Platform.Internet.Type.NONE)
 							{
 								// разрешено возраждение
-								if ((controller.counter.reset > 0) && controller.counter.values.score.current >= 200)
+								if ((controller.counter.revivesLeft > 0) && controller.counter.values.score.current >= 200)
 								{
 									// переходим к возрождению
 									controller.ChangeState (Controller.State.REVIVE);
