@@ -578,8 +578,8 @@ namespace Melvero.Application
 		public virtual void UpdateColor (bool animation = true)
 		{
 		   	// генерируем параметры
-		   	this.schemeBackground.hue = (float) Math.Random (0, 1);
-		   	this.schemeElements.hue = (float) Math.Random (0, 1);
+		   	this.schemeBackground.hue = Math.Random (0, 1);
+		   	this.schemeElements.hue = Math.Random (0, 1);
 		   	this.schemeBackground.saturation = 0.2f;
 		   	this.schemeBackground.value = 0.7f;
 		   	this.schemeElements.saturation = 0.5f;
@@ -640,7 +640,7 @@ namespace Melvero.Application
 						Node decoration = controller.elements.characterDecoration2.Create ();
 				
 						// определяем параметры частицы
-						float angle = (float) Math.Random (0.0, 360);
+						float angle = Math.Random (0.0, 360);
 						float length = 50.0f;
 						float r = 1.0f;
 						double x = Math.Cos (angle) * r;

@@ -69,7 +69,7 @@ namespace Melvero.Application.Misc.Buttons
             this.text1.SetFade(0);
             this.text1.Spawn(this.text1.Sequence(this.text1.Delay(0.2), this.text1.Scale(0.2, 1).SetEase(Ease.InOutSine)), this.text1.Sequence(this.text1.Delay(0.2), this.text1.Fade(0.2, 1).SetEase(Ease.InOutSine)));
 
-            this.text2.Spawn(this.text2.Sequence(this.text2.Scale(0.2, 0).SetEase(Ease.InOutSine)), this.text2.Sequence(this.text2.Fade(0.2, 0).SetEase(Ease.InOutSine), text2.Finish(new Action(() => { this.text2.Destroy(true); }))));
+            this.text2.Spawn(this.text2.Sequence(this.text2.Scale(0.2, 0).SetEase(Ease.InOutSine)), this.text2.Sequence(this.text2.Fade(0.2, 0).SetEase(Ease.InOutSine), text2.Finish(() => { this.text2.Destroy(true); })));
         }
         protected virtual void OnActive()
         {
@@ -86,10 +86,10 @@ namespace Melvero.Application.Misc.Buttons
             this.text2.Create(true);
             this.text2.SetScale(0);
             this.text2.SetFade(0);
-            this.text2.Spawn(this.text2.Sequence(this.text2.Delay(0.2), this.text2.Scale(0.2, 0.95).SetEase(Ease.InOutSine), this.text2.Finish(new Action(() => { this.text2.Sequence(this.text2.Scale(0.5, 1.05f).SetEase(Ease.InOutSine), this.text2.Scale(0.5, 0.95f).SetEase(Ease.InOutSine), this.text2.Loops()); }))), 
+            this.text2.Spawn(this.text2.Sequence(this.text2.Delay(0.2), this.text2.Scale(0.2, 0.95).SetEase(Ease.InOutSine), this.text2.Finish(() => { this.text2.Sequence(this.text2.Scale(0.5, 1.05f).SetEase(Ease.InOutSine), this.text2.Scale(0.5, 0.95f).SetEase(Ease.InOutSine), this.text2.Loops()); })), 
                              this.text2.Sequence(this.text2.Delay(0.2), this.text2.Fade(0.2, 1).SetEase(Ease.InOutSine)));
 
-            this.text1.Spawn(this.text1.Sequence(this.text1.Scale(0.2, 0).SetEase(Ease.InOutSine)), this.text1.Sequence(this.text1.Fade(0.2, 0).SetEase(Ease.InOutSine), this.text1.Finish(new Action(() => { this.text1.Destroy(true); }))));
+            this.text1.Spawn(this.text1.Sequence(this.text1.Scale(0.2, 0).SetEase(Ease.InOutSine)), this.text1.Sequence(this.text1.Fade(0.2, 0).SetEase(Ease.InOutSine), this.text1.Finish(() => { this.text1.Destroy(true); })));
         }
 
         protected override void OnPointerClick()

@@ -1,4 +1,3 @@
-using System;
 using DG.Tweening;
 using Melvero.Application.Popups;
 using Melvero.Entities;
@@ -41,12 +40,12 @@ namespace Melvero.Application.Misc.Buttons
             
             if (this.background.states.create == true)
             {
-                this.background.Spawn(this.background.Sequence(this.background.Fade(0.6f, 0).SetEase(Ease.InElastic, 0.0f, 0.6f)), this.background.Sequence(this.background.MoveBy(0.6f, 0, 100).SetEase(Ease.InElastic, 0.0f, 0.6f), this.background.Finish(new Action(() => { this.background.Destroy(true); }))));
-                this.Sequence(this.Delay(0.5f), this.Finish(new Action(() =>
+                this.background.Spawn(this.background.Sequence(this.background.Fade(0.6f, 0).SetEase(Ease.InElastic, 0.0f, 0.6f)), this.background.Sequence(this.background.MoveBy(0.6f, 0, 100).SetEase(Ease.InElastic, 0.0f, 0.6f), this.background.Finish(() => { this.background.Destroy(true); })));
+                this.Sequence(this.Delay(0.5f), this.Finish(() =>
                 {
                     Storage.SetBool(this.index, true);
                     this.controller.popups.currency.promotion.Show(50);
-                })));
+                }));
             }
         }
     }
