@@ -80,7 +80,6 @@ namespace Melvero.Application.Generators
                             count = 1;
                             break;
                         case 2:
-                            count = 1;
                             count = Math.Random(1, 3);
                             break;
                     }
@@ -230,13 +229,13 @@ namespace Melvero.Application.Generators
                                         int offsetStart = (i == 0) ? 2 : 0;
                                         int offsetEnd = (i == size - 1) ? 8 : 0;
 
-                                        float position = Math.Random(-0.2f, 0.2f);
+                                        float coinsPosition = Math.Random(-0.2f, 0.2f);
 
                                         for (int j2 = 0; j2 < 16 - offsetStart * 2 - offsetEnd; j2 += 4)
                                         {
                                             Node node = controller.elements.coin.Create();
                                             node.SetParent(plate, false);
-                                            node.SetPosition(position, 0.5f, j2 + offsetStart + offsetStart);
+                                            node.SetPosition(coinsPosition, 0.5f, j2 + offsetStart + offsetStart);
                                             node.SetScale(2 * (1f / (plateSize.x * (1f / 6))), 2 * (1f / settings.plate.size.y), 2 * (1f / settings.plate.size.z));
                                         }
                                     }
@@ -277,22 +276,21 @@ namespace Melvero.Application.Generators
                                             }
                                         }
 
-                                        int _direction = Math.Probably(50) ? -1 : 1;
-                                        float _margin = margin;
+                                        int shift = Math.Probably(50) ? -1 : 1;
 
-                                        if (position.x < -settings.plate.space.x + plateSize.x * _margin)
+                                        if (position.x < -settings.plate.space.x + plateSize.x * margin)
                                         {
-                                            position.x = position.x + plateSize.x * _margin;
+                                            position.x = position.x + plateSize.x * margin;
                                         }
                                         else
                                         {
-                                            if (position.x > settings.plate.space.x - plateSize.x * _margin)
+                                            if (position.x > settings.plate.space.x - plateSize.x * margin)
                                             {
-                                                position.x = position.x - plateSize.x * _margin;
+                                                position.x = position.x - plateSize.x * margin;
                                             }
                                             else
                                             {
-                                                position.x = Math.Range(position.x + plateSize.x * _margin * _direction, -settings.plate.space.x, settings.plate.space.x);
+                                                position.x = Math.Range(position.x + plateSize.x * margin * shift, -settings.plate.space.x, settings.plate.space.x);
                                             }
                                         }
                                     }
@@ -371,9 +369,7 @@ namespace Melvero.Application.Generators
 
                     if (drop == true)
                     {
-                        float random = Math.Random(100f, 300f);
-
-                        position.y -= random;
+                        position.y -= Math.Random(100f, 300f);
                         this.drop = 10;
                     }
                 }
