@@ -593,8 +593,6 @@ public virtual void UpdateGame()
 
     float min2 =     this.transform.position.y;
 
-    float max =     this.transform.position.y;
-
     foreach (Plate plate in this.controller.elements.plate.GetElements())
     {
 		if (plate.states.create)
@@ -619,7 +617,7 @@ public virtual void UpdateGame()
     	}
     }
 
-    max = (min1 + min2) / 2.0f;
+    float max = (min1 + min2) / 2.0f;
 
 	if (this.transform.position.y < max)
 	{

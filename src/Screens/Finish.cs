@@ -1,12 +1,9 @@
-using Random = UnityEngine.Random;
 using UnityEngine;
 using DG.Tweening;
-using Melvero;
 using Melvero.Platform;
 using Melvero.Entities;
 using Melvero.Application.Popups;
 using Melvero.Application.Misc;
-using Melvero.Application.Screens;
 
 namespace Melvero.Application.Screens
 {
